@@ -1,0 +1,40 @@
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+
+using Uninstall.Configs;
+using Uninstall.Models;
+using Uninstall.ViewModels;
+
+namespace Uninstall.UninstallActions
+{
+    public static class ProcessKiller
+    {
+        public static void Kill(UninstallContext context)
+        {
+            if (context?.ProductInfo == null)
+            {
+                return;
+            }
+            var exeFileFiles = Directory.GetFiles(context.ProductInfo.InstallLocation, "*.exe");
+            if (exeFileFiles.Length == 0)
+            {
+                return;
+            }
+            foreach (var exeFile in exeFileFiles)
+            {
+                var processName = Path.GetFileNameWithoutExtension(exeFile);
+                if (string.Equals(processName, AppInfo.Instance.UninstallFileNameWithoutExtension, System.StringComparison.OrdinalIgnoreCase))
+                {
+                    continue;
+                }
+                foreach (var process in Process.GetProcessesByName(processName).Where(p => string.Equals(p.MainModule.FileName, exeFile, System.StringComparison.OrdinalIgnoreCase)))
+                {
+                    process.Kill();
+                }
+            }
+            Thread.Sleep(1000);
+        }
+    }
+}
