@@ -1,4 +1,4 @@
-using CamoryUI;
+using LantanexUI;
 using Microsoft.Win32;
 using Uninstall.Utils;
 
