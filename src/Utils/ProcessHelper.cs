@@ -31,6 +31,8 @@ namespace Uninstall.Utils
                     p.Start();
                     if (waitForExit)
                     {
+                        p.BeginOutputReadLine();
+                        p.BeginErrorReadLine();
                         p.WaitForExit();
                     }
                 }
