@@ -29,9 +29,20 @@ namespace Uninstall.UninstallActions
                 {
                     continue;
                 }
-                foreach (var process in Process.GetProcessesByName(processName).Where(p => string.Equals(p.MainModule.FileName, exeFile, System.StringComparison.OrdinalIgnoreCase)))
+                foreach (var process in Process.GetProcessesByName(processName))
                 {
-                    process.Kill();
+                    // A process that can't be read or has already exited is passed over, so the
+                    // rest are still killed.
+                    try
+                    {
+                        if (string.Equals(process.MainModule.FileName, exeFile, System.StringComparison.OrdinalIgnoreCase))
+                        {
+                            process.Kill();
+                        }
+                    }
+                    catch
+                    {
+                    }
                 }
             }
             Thread.Sleep(1000);
