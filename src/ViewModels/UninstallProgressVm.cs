@@ -355,8 +355,8 @@ namespace Uninstall.ViewModels
             this.CurrentPageItem = _pages.FirstOrDefault(p => p.IsUninstallProgressPage);
             ProgressDo();
             // Product info is read on the worker thread and shared by all actions through one
-            // context. An action that throws ends the loop, the exception surfaces at the await,
-            // and ProgressDone is not reached.
+            // context. An action that throws is passed over, so the next ones still run and
+            // ProgressDone is reached.
             await Task.Run(() =>
             {
                 var pinfo = RegistryHelper.GetProductInfo(AppInfo.Instance.ProductCode, 
@@ -364,7 +364,13 @@ namespace Uninstall.ViewModels
                 var context = new UninstallContext {  ProductInfo= pinfo };
                 foreach (var action in _uninstallActions)
                 {
-                    action.Invoke(context);
+                    try
+                    {
+                        action.Invoke(context);
+                    }
+                    catch
+                    {
+                    }
                 }
             });
             ProgressDone();
