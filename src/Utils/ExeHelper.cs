@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace Uninstall.Utils
 {
@@ -38,7 +39,7 @@ namespace Uninstall.Utils
                     var newArgs = args.ToList();
                     newArgs.Add("--app-location");
                     newArgs.Add(Directory.GetParent(exeLocation).FullName);
-                    Process.Start(newExeLocation, string.Join(" ", newArgs.Select(p => $"\"{p}\"")));
+                    Process.Start(newExeLocation, string.Join(" ", newArgs.Select(p => "\"" + Regex.Replace(Regex.Replace(p, @"(\\*)""", @"$1$1\"""), @"(\\+)$", "$1$1") + "\"")));
                     return true;
                 }
             }
