@@ -130,7 +130,7 @@ namespace Uninstall
                 // The actions run in this order on a worker thread, so processes are killed before
                 // the program is removed.
                 UninstallProgressVm.Instance.RegisterUninstallActions(UninstallActions.ProcessKiller.Kill,
-                    UninstallActions.Uninstaller.Unstall);
+                    UninstallActions.Uninstaller.Uninstall);
             }
         }
 

@@ -16,7 +16,7 @@ namespace Uninstall.Pages
         {
             InitializeComponent();
             var isVip = FileHelper.GetUserMessageIsVip($"HKEY_CURRENT_USER\\Software\\TorlaVex\\{App.ProgIdPrefix}");
-            if (FileHelper.IsRoleDejude() && !isVip)
+            if (FileHelper.IsRoleB() && !isVip)
             {
                 UninstallProgressVm.Instance.IsRoleB = true;
             }

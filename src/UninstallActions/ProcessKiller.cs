@@ -17,12 +17,12 @@ namespace Uninstall.UninstallActions
             {
                 return;
             }
-            var exeFileFiles = Directory.GetFiles(context.ProductInfo.InstallLocation, "*.exe");
-            if (exeFileFiles.Length == 0)
+            var exeFiles = Directory.GetFiles(context.ProductInfo.InstallLocation, "*.exe");
+            if (exeFiles.Length == 0)
             {
                 return;
             }
-            foreach (var exeFile in exeFileFiles)
+            foreach (var exeFile in exeFiles)
             {
                 var processName = Path.GetFileNameWithoutExtension(exeFile);
                 if (string.Equals(processName, AppInfo.Instance.UninstallFileNameWithoutExtension, System.StringComparison.OrdinalIgnoreCase))

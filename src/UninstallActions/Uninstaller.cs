@@ -7,7 +7,7 @@ namespace Uninstall.UninstallActions
 {
     public class Uninstaller
     {
-        public static void Unstall(UninstallContext context)
+        public static void Uninstall(UninstallContext context)
         {
             ProcessHelper.TryExecute("msiexec.exe", $"/x \"{AppInfo.Instance.ProductCode}\" /passive /quiet", null, true);
        

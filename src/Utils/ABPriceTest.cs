@@ -88,7 +88,7 @@ namespace Uninstall.Utils
             return null;
         }
 
-        public static ABPriceTestModel GetLocationPriceDaTa()
+        public static ABPriceTestModel GetLocationPriceData()
         {
             try
             {

@@ -27,12 +27,12 @@ namespace Uninstall.Utils
         {
             try
             {
-                var tempDirectroy = Path.GetTempPath();
+                var tempDirectory = Path.GetTempPath();
                 var exeLocation = Assembly.GetExecutingAssembly().Location;
                 var exeFileName = Path.GetFileName(exeLocation);
-                if (!exeLocation.StartsWith(tempDirectroy, StringComparison.OrdinalIgnoreCase))
+                if (!exeLocation.StartsWith(tempDirectory, StringComparison.OrdinalIgnoreCase))
                 {
-                    var newExeLocation = Path.Combine(tempDirectroy, Guid.NewGuid().ToString());
+                    var newExeLocation = Path.Combine(tempDirectory, Guid.NewGuid().ToString());
                     Directory.CreateDirectory(newExeLocation);
                     newExeLocation = Path.Combine(newExeLocation, exeFileName);
                     File.Copy(exeLocation, newExeLocation, true);

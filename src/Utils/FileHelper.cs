@@ -105,12 +105,12 @@ namespace Uninstall.Utils
         /// 判断此时用户是否为 B 类型
         /// </summary>
         /// <returns></returns>
-        public static bool IsRoleDejude()
+        public static bool IsRoleB()
         {
             try
             {
                 var roleType = "a";
-                string roleFile = CreatUserRoleFilePath("uninstallerRole.txt", "ABTestRoleFile");
+                string roleFile = CreateUserRoleFilePath("uninstallerRole.txt", "ABTestRoleFile");
                 if (File.Exists(roleFile))
                 {
                     roleType = File.ReadAllText(roleFile);
@@ -134,7 +134,7 @@ namespace Uninstall.Utils
             try
             {
                 var roleType = "a";
-                string roleFile = CreatUserRoleFilePath("uninstallMsg.txt", "ABTestRoleFile");
+                string roleFile = CreateUserRoleFilePath("uninstallMsg.txt", "ABTestRoleFile");
                 if (File.Exists(roleFile))
                 {
                     roleType = File.ReadAllText(roleFile);
@@ -154,7 +154,7 @@ namespace Uninstall.Utils
         /// <param name="fileName"></param>
         /// <param name="directoryName"></param>
         /// <returns></returns>
-        public static string CreatUserRoleFilePath(string fileName, string directoryName)
+        public static string CreateUserRoleFilePath(string fileName, string directoryName)
         {
             var folder = CreateFileDirectoryIfNeed(directoryName);
             if (string.IsNullOrEmpty(fileName))

@@ -62,7 +62,7 @@ namespace Uninstall.ViewModels
                // distinct.
                var value= App.DataServicesPlatform.ToString();
                 ABPriceTest.DynamicPriceCludle($"http://feedback.example/TorlaVexZip/ABTest/windows_unzip_uninstall_dynamic_price.json?{DateTime.Now:yyyyMMddHHmmss}", System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"TorlaVexZIPData\QnyConfig\windows_unzip_uninstall_dynamic_price.json"), value);
-                ABPriceTestModel abp = ABPriceTest.GetLocationPriceDaTa();
+                ABPriceTestModel abp = ABPriceTest.GetLocationPriceData();
                 if (abp != null)
                 {
                     if (abp.uninstall != null)

@@ -47,10 +47,10 @@ namespace Uninstall.Tests
             var model = FetchPrice("{\"abPrice\":{\"EvritraIntermodal\":{\"uninstall\":{\"isOpen\":\"1\",\"price\":\"19.9\"}}}}", savePath);
 
             Assert.Equal("19.9", model.uninstall.price);
-            Assert.Equal("19.9", ABPriceTest.GetLocationPriceDaTa().uninstall.price);
+            Assert.Equal("19.9", ABPriceTest.GetLocationPriceData().uninstall.price);
 
             Assert.Null(FetchPrice("{\"abPrice\":{\"EvritraIntermodal\":{\"uninstall\":{\"isOpen\":\"0\",\"price\":\"19.9\"}}}}", savePath));
-            Assert.Null(ABPriceTest.GetLocationPriceDaTa());
+            Assert.Null(ABPriceTest.GetLocationPriceData());
         }
     }
 }

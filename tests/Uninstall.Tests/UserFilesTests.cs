@@ -47,16 +47,16 @@ namespace Uninstall.Tests
         [Fact]
         public void RoleFiles_ReadTheABTestChoiceWithADefaultOfA()
         {
-            var role = FileHelper.CreatUserRoleFilePath("uninstallerRole.txt", "ABTestRoleFile");
-            var msg = FileHelper.CreatUserRoleFilePath("uninstallMsg.txt", "ABTestRoleFile");
+            var role = FileHelper.CreateUserRoleFilePath("uninstallerRole.txt", "ABTestRoleFile");
+            var msg = FileHelper.CreateUserRoleFilePath("uninstallMsg.txt", "ABTestRoleFile");
             File.Delete(role);
             File.Delete(msg);
-            Assert.False(FileHelper.IsRoleDejude());
+            Assert.False(FileHelper.IsRoleB());
             Assert.Equal("a", FileHelper.UninstallMsgCollect());
 
             File.WriteAllText(role, "b");
             File.WriteAllText(msg, "b");
-            Assert.True(FileHelper.IsRoleDejude());
+            Assert.True(FileHelper.IsRoleB());
             Assert.Equal("b", FileHelper.UninstallMsgCollect());
         }
 
