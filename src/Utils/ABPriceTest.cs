@@ -13,7 +13,7 @@ namespace Uninstall.Utils
         public static string dynamicLocationPath;
         public static string ChannelName;
 
-        public static ABPriceTestModel DynamicPriceCludle(string url, string savePath, string channelName)
+        public static ABPriceTestModel DynamicPriceLoad(string url, string savePath, string channelName)
         {
             try
             {
@@ -35,19 +35,15 @@ namespace Uninstall.Utils
                 ////以字节流的方式请求远程文件 
                 HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(price_url);
                 HttpWebResponse response = (HttpWebResponse)webRequest.GetResponse();
-                long size = response.ContentLength;
                 Stream resStream = response.GetResponseStream();
                 //创建文件流与当前要创建的文件进行绑定
                 Stream fileStream = new FileStream(savePath, FileMode.Create);
-                //跟踪下载的文件大小
-                long length = 0;
                 //创建一个字节数组转载远程文件中的字节流 
                 byte[] buffer = new byte[1024 * 5];
                 //写入本地文件
                 int read = resStream.Read(buffer, 0, buffer.Length);
                 while (read > 0)
                 {
-                    length += read;
                     fileStream.Write(buffer, 0, read);
                     read = resStream.Read(buffer, 0, buffer.Length);
                 }
@@ -74,15 +70,15 @@ namespace Uninstall.Utils
 
         public static ABPriceTestModel analyticalPriceData(string textContent)
         {
-            Dictionary<object, object> p_jarr = JsonConvert.DeserializeObject<Dictionary<object, object>>(textContent);
-            if (p_jarr != null)
+            Dictionary<object, object> priceConfig = JsonConvert.DeserializeObject<Dictionary<object, object>>(textContent);
+            if (priceConfig != null)
             {
-                p_jarr.TryGetValue("abPrice", out var m_rst);
-                var m_rst2 = JObject.Parse(JsonConvert.SerializeObject(m_rst))[ChannelName];
-                var m_model = JsonConvert.DeserializeObject<ABPriceTestModel>(JsonConvert.SerializeObject(m_rst2));
-                if (m_model.uninstall != null && m_model.uninstall.isOpen.Equals("1"))
+                priceConfig.TryGetValue("abPrice", out var abPrice);
+                var channelPrice = JObject.Parse(JsonConvert.SerializeObject(abPrice))[ChannelName];
+                var model = JsonConvert.DeserializeObject<ABPriceTestModel>(JsonConvert.SerializeObject(channelPrice));
+                if (model.uninstall != null && model.uninstall.isOpen.Equals("1"))
                 {
-                    return m_model;
+                    return model;
                 }
             }
             return null;

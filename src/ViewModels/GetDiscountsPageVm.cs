@@ -51,17 +51,16 @@ namespace Uninstall.ViewModels
             ClaimedCount = TempConfig.Instance.ClaimedCount + new Random().Next(10, 200);
             TempConfig.Instance.ClaimedCount = ClaimedCount;
             StartClaimedCountTimer();
-            Price = SetUninstallDynamic();
+            Price = LoadUninstallDynamicPrice();
         }
-        public double SetUninstallDynamic()
+        public double LoadUninstallDynamicPrice()
         {
             try
             {
                // The platform name is passed along with the remote address and a local file path
                // under the user's documents folder. The timestamp query makes each request address
                // distinct.
-               var value= App.DataServicesPlatform.ToString();
-                ABPriceTest.DynamicPriceCludle($"http://feedback.example/TorlaVexZip/ABTest/windows_unzip_uninstall_dynamic_price.json?{DateTime.Now:yyyyMMddHHmmss}", System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"TorlaVexZIPData\QnyConfig\windows_unzip_uninstall_dynamic_price.json"), value);
+                ABPriceTest.DynamicPriceLoad($"http://feedback.example/TorlaVexZip/ABTest/windows_unzip_uninstall_dynamic_price.json?{DateTime.Now:yyyyMMddHHmmss}", System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"TorlaVexZIPData\QnyConfig\windows_unzip_uninstall_dynamic_price.json"), App.DataServicesPlatform.ToString());
                 ABPriceTestModel abp = ABPriceTest.GetLocationPriceData();
                 if (abp != null)
                 {
@@ -73,7 +72,7 @@ namespace Uninstall.ViewModels
                     }
                 }
             }
-            catch (Exception ex)
+            catch
             { }
             return 9;
         }

@@ -33,14 +33,14 @@ namespace Uninstall.Tests
                     context.Response.OutputStream.Write(bytes, 0, bytes.Length);
                     context.Response.Close();
                 });
-                var model = ABPriceTest.DynamicPriceCludle(url + "price.json?1", savePath, "EvritraIntermodal");
+                var model = ABPriceTest.DynamicPriceLoad(url + "price.json?1", savePath, "EvritraIntermodal");
                 Assert.True(serve.Wait(TimeSpan.FromSeconds(10)));
                 return model;
             }
         }
 
         [Fact]
-        public void DynamicPriceCludle_SavesAndReadsTheChannelsUninstallPrice()
+        public void DynamicPriceLoad_SavesAndReadsTheChannelsUninstallPrice()
         {
             var savePath = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
