@@ -93,11 +93,11 @@ namespace Uninstall
 
                     // The full key path includes the HKEY_CURRENT_USER root, which
                     // Registry.GetValue requires.
-                    var ValueName="HKEY_CURRENT_USER\\Software\\TorlaVex\\" + ProgIdPrefix;
-                    bool isVip = FileHelper.GetUserMessageIsVip(ValueName);
+                    var keyName="HKEY_CURRENT_USER\\Software\\TorlaVex\\" + ProgIdPrefix;
+                    bool isVip = FileHelper.GetUserMessageIsVip(keyName);
                     // Prefixing an empty string turns a missing value into an empty string, so
                     // ToUpper never sees null. Both a and A match.
-                    var uninstallTest = ""+ Registry.GetValue(ValueName, "UninstallTest_240319",null);
+                    var uninstallTest = ""+ Registry.GetValue(keyName, "UninstallTest_240319",null);
                     if (!isVip && uninstallTest.ToUpper()=="A") 
                     {
                         // The first listed page is shown first. Only GetDiscountsPage carries the

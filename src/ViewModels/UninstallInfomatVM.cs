@@ -21,7 +21,7 @@ namespace Uninstall.ViewModels
         #region 字段定义
         private ICollectionView toastViewData;
         private string mails;
-        private InfomatModel seleItem;
+        private InfomatModel selectedItem;
         private List<InfomatModel> selectItemList;
         #endregion
 
@@ -45,7 +45,7 @@ namespace Uninstall.ViewModels
         public RelayCommand SendReportCMD { get; set; }
         
         public string Mails { get => mails; set => mails = value; }
-        public InfomatModel SeleItem { get => seleItem; set { seleItem = value; RaisePropertyChanged(nameof(SeleItem)); } }
+        public InfomatModel SelectedItem { get => selectedItem; set { selectedItem = value; RaisePropertyChanged(nameof(SelectedItem)); } }
         public ObservableCollection<InfomatModel> itemData { get; set; } = new ObservableCollection<InfomatModel>();
         public List<InfomatModel> SelectItemList { get => selectItemList; set => selectItemList = value; }
         #endregion
@@ -95,10 +95,10 @@ namespace Uninstall.ViewModels
         }
         private void SendReportInstallCMDAction()
         {
-            string seleMess = GetSelectMsg();
+            string selectMessage = GetSelectMsg();
             // Non-empty mail text is appended after another #, even when no reason is selected,
             // which gives a text starting with #.
-            if (!string.IsNullOrEmpty(Mails)) seleMess += "#" + Mails;
+            if (!string.IsNullOrEmpty(Mails)) selectMessage += "#" + Mails;
             // Result true makes the caller go on with the uninstall.
             Result = true;
             CloseAction();

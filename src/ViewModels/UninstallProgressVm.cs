@@ -335,15 +335,15 @@ namespace Uninstall.ViewModels
                 // For example, 4 becomes 5. A missing value name reads as 0 and becomes 1. A
                 // missing key makes GetValue return null, so parsing fails and nothing is written.
                 // A non-string value throws on the cast, and the catch lets the uninstall go on.
-                var ValueName = "HKEY_CURRENT_USER\\Software\\TorlaVex\\" + App.ProgIdPrefix;
-                var Values = App.DataServicesPlatform.ToString() + "_UninstallTimes";
-                if (int.TryParse( (string)Registry.GetValue(ValueName, Values, "0"), out int times))
+                var keyName = "HKEY_CURRENT_USER\\Software\\TorlaVex\\" + App.ProgIdPrefix;
+                var valueName = App.DataServicesPlatform.ToString() + "_UninstallTimes";
+                if (int.TryParse( (string)Registry.GetValue(keyName, valueName, "0"), out int times))
                 {
                     times++;
-                    Registry.SetValue(ValueName, Values, times.ToString());
+                    Registry.SetValue(keyName, valueName, times.ToString());
                 }
             }
-            catch (Exception ex)
+            catch
             { }
             
 
