@@ -72,7 +72,7 @@ namespace Uninstall
             {
                 if (pinfo != null)
                 {
-                    DataServicesPlatform =  FileHelper.GetCurrentPlatform(Path.Combine(pinfo.InstallLocation, "TorlaVexZip.exe.config"));
+                    DataServicesPlatform =  FileHelper.GetCurrentPlatform(Path.Combine(pinfo.InstallLocation, AppInfo.Instance.AppExeName + ".config"));
                     // Each known platform maps to its own prefix. Any other value falls back to
                     // the base prefix.
                     switch (DataServicesPlatform)
